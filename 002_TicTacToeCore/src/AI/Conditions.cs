@@ -491,28 +491,28 @@ namespace TicTacToe.Core.AI
                 if (field[x + 1, y + 1, z] == player &&
                     field[x + 2, y + 2, z] == player &&
                     field[x + 3, y + 3, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 0 && y == 3)
             {
                 if (field[x + 1, y - 1, z] == player &&
                     field[x + 2, y - 2, z] == player &&
                     field[x + 3, y - 3, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 3 && y == 0)
             {
                 if (field[x - 1, y + 1, z] == player &&
                     field[x - 2, y + 2, z] == player &&
                     field[x - 3, y + 3, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 3 && y == 3)
             {
                 if (field[x - 1, y - 1, z] == player &&
                     field[x - 2, y - 2, z] == player &&
                     field[x - 3, y - 3, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 1 && y == 1)
             {
@@ -521,7 +521,7 @@ namespace TicTacToe.Core.AI
                 if (field[x + 1, y + 1, z] == player &&
                     field[x + 2, y + 2, z] == player &&
                     field[x - 1, y - 1, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 1 && y == 2)
             {
@@ -530,28 +530,27 @@ namespace TicTacToe.Core.AI
                 if (field[x + 1, y - 1, z] == player &&
                     field[x + 2, y - 2, z] == player &&
                     field[x - 1, y + 1, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 2 && y == 1)
             {
                 if (field[x - 1, y + 1, z] == player &&
                     field[x - 2, y + 2, z] == player &&
                     field[x + 1, y - 1, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             else if (x == 2 && y == 2)
             {
                 if (field[x - 1, y - 1, z] == player &&
                     field[x - 2, y - 2, z] == player &&
                     field[x + 1, y + 1, z] == 0)
-                    return ConditionResult.NextToTwoRow;
+                    return ConditionResult.NextToDiagonalTwoRow;
             }
             return ConditionResult.None;
         }
 
         /// <summary>
-        /// This is the same pattern in the x-z plane. It reports NextToDiagonalTwoRow, unlike the
-        /// x-y diagonal, which reports NextToTwoRow, so the two can score differently.
+        /// This is the same pattern in the x-z plane.
         /// </summary>
         private static ConditionResult OwnXZTwoRow(AIGameField field, int player, int x, int y, int z)
         {
@@ -1548,13 +1547,12 @@ namespace TicTacToe.Core.AI
         /// </summary>
         private static ConditionResult NextToOwnField(AIGameField field, int player, int x, int y, int z)
         {
-            // Each loop runs from coordinate - 1 while below coordinate + 1, so it visits only the
-            // offsets -1 and 0 on each axis. That is eight cells, including the candidate cell
-            // itself. At coordinate 0 the index becomes -1, so the field indexer must accept it or
-            // this rule fails on border cells.
-            for (int i = x - 1; i < x + 1; i++)
-                for (int j = y - 1; j < y + 1; j++)
-                    for (int k = z - 1; k < z + 1; k++)
+            // Each loop visits the offsets -1, 0 and +1 on its axis, so 27 cells including the
+            // candidate cell itself. On the border the index leaves 0..3, so the field indexer
+            // must accept it or this rule fails on border cells.
+            for (int i = x - 1; i <= x + 1; i++)
+                for (int j = y - 1; j <= y + 1; j++)
+                    for (int k = z - 1; k <= z + 1; k++)
                         if (field[i, j, k] == player)
                             return ConditionResult.NextToOwnField;
 
