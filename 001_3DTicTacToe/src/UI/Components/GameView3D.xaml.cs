@@ -168,12 +168,12 @@ namespace _3DTicTacToe.UI.Components
                 return 0;
             }
 
-            // This reference angle is in [0, π/2]. The branches below add a fixed offset per
-            // quadrant.
+            // This reference angle is in [0, π/2]. The branches below turn it into the angle of
+            // the drag's own quadrant.
             double angle = Math.Asin(Math.Abs(dy) / distance);
             if (dx < 0 && dy > 0)
             {
-                angle += Math.PI / 2;
+                angle = Math.PI - angle;
             }
             else if (dx < 0 && dy < 0)
             {
@@ -181,7 +181,7 @@ namespace _3DTicTacToe.UI.Components
             }
             else if (dx > 0 && dy < 0)
             {
-                angle += Math.PI * 1.5;
+                angle = Math.PI * 2 - angle;
             }
             return angle;
         }

@@ -1,0 +1,84 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using _3DTicTacToe.Net;
+using Xunit;
+
+namespace TicTacToe.Tests
+{
+    public class ConnectionTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(10);
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint) listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Messages are dropped until the connection is up, so the message is sent again until it
+        /// has arrived, as the program's Introduction does.
+        /// </summary>
+        private static async Task SendUntilReceived(Connection sender, NetMessage message, Task received)
+        {
+            DateTime end = DateTime.Now + Timeout;
+            while (await Task.WhenAny(received, Task.Delay(100)) != received && DateTime.Now < end)
+            {
+                sender.SendMessage(message);
+            }
+            Assert.True(received.IsCompleted, "the message did not arrive");
+        }
+
+        private static async Task<bool> Arrives(Task task)
+        {
+            return await Task.WhenAny(task, Task.Delay(Timeout)) == task;
+        }
+
+        [Fact]
+        public async Task ChatGameStartAndShutdownReachTheOtherSide()
+        {
+            int port = FreePort();
+            var host = Connection.CreateServer(port);
+            var client = Connection.CreateClient();
+            var chat = new TaskCompletionSource<string>();
+            var gameStarts = new TaskCompletionSource<bool>();
+            var disconnected = new TaskCompletionSource<bool>();
+            host.OnChatMessageReceived += (s, e) => chat.TrySetResult(e.Message.Content.Value);
+            host.OnDisconnected += (s, e) => disconnected.TrySetResult(true);
+            client.OnGameStarts += (s, e) => gameStarts.TrySetResult(true);
+            try
+            {
+                host.Start();
+                client.Connect("127.0.0.1", port);
+
+                await SendUntilReceived(client, new NetMessage("chat", new XElement("message", "hello")), chat.Task);
+                Assert.Equal("hello", await chat.Task);
+
+                host.SendMessage(new NetMessage("game-starting", new XElement("a")));
+                Assert.True(await Arrives(gameStarts.Task), "game-starting did not arrive");
+
+                client.Shutdown();
+                Assert.True(await Arrives(disconnected.Task), "the host saw no disconnect");
+            }
+            finally
+            {
+                client.Shutdown();
+                host.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void MessageWithoutContentElementIsRejected()
+        {
+            string data = new NetMessage("chat", null).Serialize();
+
+            Assert.Throws<InvalidOperationException>(() => NetMessage.Deserialize(data));
+        }
+    }
+}
