@@ -41,7 +41,6 @@ namespace Lidgren.Network
         public NetPeerConfiguration(string appIdentifier)
         {
             AppIdentifier = appIdentifier;
-            MaximumConnections = 32;
         }
     }
 

@@ -7,7 +7,6 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum TaskDialogStandardIcon
     {
-        None,
         Error
     }
 
