@@ -338,11 +338,14 @@ namespace TicTacToe.Core.Statistics
 
             Task.Factory.StartNew(() =>
             {
-                var playerOneId = GetPlayerId(game.PlayerOne);
-                var playerTwoId = GetPlayerId(game.PlayerTwo);
+                lock (LockObj)
+                {
+                    var playerOneId = GetPlayerId(game.PlayerOne);
+                    var playerTwoId = GetPlayerId(game.PlayerTwo);
 
-                var gameId = new GameID(playerOneId, playerTwoId);
-                mGames.Add(gameId);
+                    var gameId = new GameID(playerOneId, playerTwoId);
+                    mGames.Add(gameId);
+                }
             });
         }
 
@@ -355,12 +358,15 @@ namespace TicTacToe.Core.Statistics
 
             Task.Factory.StartNew(() =>
             {
-                // The game with the latest start time is taken as the current one. The winner must
-                // already be registered by name, or Single throws.
-                var gameId = mGames.OrderByDescending(n => n.StartTime).First();
-                var playerOneId = mPlayers.Single(n => n.Name == winner.Name);
+                lock (LockObj)
+                {
+                    // The game with the latest start time is taken as the current one. The winner must
+                    // already be registered by name, or Single throws.
+                    var gameId = mGames.OrderByDescending(n => n.StartTime).First();
+                    var playerOneId = mPlayers.Single(n => n.Name == winner.Name);
 
-                mWinners.Add(gameId, playerOneId);
+                    mWinners.Add(gameId, playerOneId);
+                }
             });
         }
 
@@ -373,14 +379,17 @@ namespace TicTacToe.Core.Statistics
 
             Task.Factory.StartNew((() =>
             {
-                // As with game over, the most recently started game and an already registered
-                // player name are assumed.
-                var gameId = mGames.OrderByDescending(n => n.StartTime).First();
-                var playerId = mPlayers.Single(n => n.Name == turn.Player.Name);
+                lock (LockObj)
+                {
+                    // As with game over, the most recently started game and an already registered
+                    // player name are assumed.
+                    var gameId = mGames.OrderByDescending(n => n.StartTime).First();
+                    var playerId = mPlayers.Single(n => n.Name == turn.Player.Name);
 
-                var turnId = new TurnID(gameId, playerId, DateTime.Now,
-                    game.CountTurns, turn.ToArray());
-                mTurns.Add(turnId);
+                    var turnId = new TurnID(gameId, playerId, DateTime.Now,
+                        game.CountTurns, turn.ToArray());
+                    mTurns.Add(turnId);
+                }
             }));
         }
     }
