@@ -26,8 +26,6 @@ namespace Lidgren.Network
 
     public sealed class NetPeerConfiguration
     {
-        public string AppIdentifier { get; private set; }
-
         /// <summary>
         /// How many peers a listening peer accepts at once.
         /// </summary>
@@ -38,9 +36,11 @@ namespace Lidgren.Network
         /// </summary>
         public int Port { get; set; }
 
+        /// <summary>
+        /// The identifier is not checked: both sides of a game are this program.
+        /// </summary>
         public NetPeerConfiguration(string appIdentifier)
         {
-            AppIdentifier = appIdentifier;
         }
     }
 
