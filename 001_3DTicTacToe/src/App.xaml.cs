@@ -44,7 +44,8 @@ namespace _3DTicTacToe
                     Icon = TaskDialogStandardIcon.Error,
                     DetailsExpandedText = error.StackTrace,
                     ExpansionMode = TaskDialogExpandedDetailsLocation.ExpandContent,
-                    OwnerWindowHandle = activeWindow.GetHandle()
+                    // With no active window (another program has the focus) the dialog has no owner.
+                    OwnerWindowHandle = activeWindow != null ? activeWindow.GetHandle() : IntPtr.Zero
                 };
                 dialog.Show();
                 return;

@@ -74,6 +74,46 @@ namespace TicTacToe.Tests
         }
 
         [Fact]
+        public async Task MessagesArriveInTheOrderTheyWereSent()
+        {
+            int port = FreePort();
+            var host = Connection.CreateServer(port);
+            var client = Connection.CreateClient();
+            var first = new TaskCompletionSource<bool>();
+            var all = new TaskCompletionSource<bool>();
+            var received = new System.Collections.Generic.List<string>();
+            host.OnChatMessageReceived += (s, e) =>
+            {
+                if (e.Message.Content.Value == "first")
+                {
+                    first.TrySetResult(true);
+                    return;
+                }
+                received.Add(e.Message.Content.Value);
+                if (received.Count == 200)
+                    all.TrySetResult(true);
+            };
+            try
+            {
+                host.Start();
+                client.Connect("127.0.0.1", port);
+                await SendUntilReceived(client, new NetMessage("chat", new XElement("message", "first")), first.Task);
+
+                for (int i = 0; i < 200; i++)
+                    client.SendMessage(new NetMessage("chat", new XElement("message", i.ToString())));
+
+                Assert.True(await Arrives(all.Task), "not every message arrived");
+                for (int i = 0; i < 200; i++)
+                    Assert.Equal(i.ToString(), received[i]);
+            }
+            finally
+            {
+                client.Shutdown();
+                host.Shutdown();
+            }
+        }
+
+        [Fact]
         public void MessageWithoutContentElementIsRejected()
         {
             string data = new NetMessage("chat", null).Serialize();

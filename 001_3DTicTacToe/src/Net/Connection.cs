@@ -144,6 +144,7 @@ namespace _3DTicTacToe.Net
             _shutdownDone = true;
         }
 
+        private Task _lastSend = Task.FromResult(0);
         /// <summary>
         /// Messages are dropped silently while no connection exists.
         /// </summary>
@@ -153,17 +154,22 @@ namespace _3DTicTacToe.Net
             if (!_peer.Connections.Any())
                 return;
             
-            // Sending runs on a task, so the caller does not wait; ReliableOrdered keeps messages
-            // in the order the tasks send them.
-            Task.Factory.StartNew(() =>
+            // Sending runs on a task, so the caller does not wait. Each task follows the one
+            // before it, so the messages go out, and with ReliableOrdered arrive, in the order of
+            // the calls.
+            lock (_peer)
+                _lastSend = _lastSend.ContinueWith(previous =>
                                       {
+                                          var connection = _peer.Connections.SingleOrDefault();
+                                          if (connection == null)
+                                              return;
                                           var serialized = msg.Serialize();
                                           var dataMsg = _peer.CreateMessage(serialized.Length);
                                           dataMsg.Write(serialized);
 
-                                          _peer.SendMessage(dataMsg, _peer.Connections.Single(),
+                                          _peer.SendMessage(dataMsg, connection,
                                                             NetDeliveryMethod.ReliableOrdered);
-                                      }, TaskCreationOptions.PreferFairness);
+                                      }, TaskContinuationOptions.PreferFairness);
 
         }
 

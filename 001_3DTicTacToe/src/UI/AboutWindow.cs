@@ -48,7 +48,7 @@ namespace _3DTicTacToe.UI {
             this._expanderState = !this._expanderState;
 
             if (this._expanderState) {
-                var da = new DoubleAnimation { To = (this.Height + 300),
+                var da = new DoubleAnimation { To = ((double) this.GetAnimationBaseValue(HeightProperty) + 300),
                                                AccelerationRatio = 0.25,
                                                DecelerationRatio = 0.25,
                                                Duration = this._animationDuration };
@@ -57,7 +57,7 @@ namespace _3DTicTacToe.UI {
                 this.BeginAnimation(HeightProperty, da, HandoffBehavior.Compose);
                 this.expGrid.BeginAnimation(OpacityProperty, da2);
             } else {
-                var da = new DoubleAnimation { To = (this.Height - 300),
+                var da = new DoubleAnimation { To = ((double) this.GetAnimationBaseValue(HeightProperty)),
                                                AccelerationRatio = 0.25,
                                                DecelerationRatio = 0.25,
                                                Duration = this._animationDuration };

@@ -21,6 +21,11 @@ namespace _3DTicTacToe.UI
             System.Threading.Tasks.Task.Factory.StartNew(() => GameManager.GetAllGames())
             .ContinueWith(task =>
             {                
+                if (task.IsFaulted)
+                {
+                    Dispatcher.Invoke(new Action(() => MessageBox.Show("Error loading saved games" + Environment.NewLine + Environment.NewLine + task.Exception.InnerException.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error)));
+                    return;
+                }
                 Action<SGWrapper> d = sgw =>
                 {
                     savesListBox.Items.Add(sgw);

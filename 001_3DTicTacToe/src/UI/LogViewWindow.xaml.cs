@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -11,13 +12,13 @@ namespace _3DTicTacToe.UI
 	internal partial class LogViewWindow
 	{
 		private string[] _flags;		
-		private readonly Queue<LogEntry> _pendingEntries;
+		private readonly ConcurrentQueue<LogEntry> _pendingEntries;
 		private readonly Timer _timer;
 
 		public LogViewWindow()
 		{
 			InitializeComponent();
-			_pendingEntries = new Queue<LogEntry>();
+			_pendingEntries = new ConcurrentQueue<LogEntry>();
 			_timer = new Timer(200);
 			// Elapsed runs on a worker thread; Invoke moves the drain onto the UI thread, which
 			// owns logTextBox.
@@ -31,13 +32,13 @@ namespace _3DTicTacToe.UI
 
 		private void ProcessPendingEntries()
 		{
-			while (_pendingEntries.Count > 0)
+			LogEntry entry;
+			while (_pendingEntries.TryDequeue(out entry))
 			{
-				var entry = _pendingEntries.Dequeue();
 				// An entry passes when each of its flags is one of the filter words, so entries
 				// without flags always pass.
 				if (_flags != null && entry.Flags.All(n => _flags.Contains(n)) == false)
-					return;
+					continue;
 				logTextBox.Text += Log.GetString(entry) + Environment.NewLine;
 				logTextBox.ScrollToEnd();
 			}
@@ -50,8 +51,10 @@ namespace _3DTicTacToe.UI
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// Unhooks the static event so a closed window stops receiving entries.
+			// Unhooks the static event and stops the timer, so a closed window stops receiving
+			// entries.
 			Log.OnLogEntry -= NetLog_OnLogEntry;		
+			_timer.Dispose();
 		}
 
 		private void filterTextBox_TextChanged(object sender, TextChangedEventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Net.Sockets;
 using System.Windows;
 using _3DTicTacToe.Net;
 
@@ -36,12 +37,29 @@ namespace _3DTicTacToe.UI
 
         private void continueButton_Click(object sender, RoutedEventArgs e)
         {
+            // A port that is not a number from 0 to 65535 is refused, and the window stays open.
+            ushort port;
+            if (!UInt16.TryParse(portTextBox.Text, out port))
+            {
+                MessageBox.Show("The port must be a number from 0 to 65535.", "Invalid port", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             // Cleared before Close so that Window_Closing does not open the start window over the
             // lobby.
             _showStartWindow = false;
-            // Int32.Parse throws on a non-numeric or empty port, before any server is created.
-            var conn = Connection.CreateServer(Int32.Parse(portTextBox.Text));
-            conn.Start();
+            var conn = Connection.CreateServer(port);
+            try
+            {
+                conn.Start();
+            }
+            catch (SocketException error)
+            {
+                // The port is taken, for example by another game hosted on it.
+                conn.Shutdown();
+                _showStartWindow = true;
+                MessageBox.Show("Unable to host on port " + port + Environment.NewLine + Environment.NewLine + error.Message, "Unable to host!", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             new NetLobbyWindow(conn, playerControl.Player).Show();
             Close();
         }

@@ -49,9 +49,14 @@ namespace _3DTicTacToe.UI {
         /// button1_Click Method
         /// </summary>
         private void button1_Click(object sender, RoutedEventArgs e) {
+            ushort port;
+            if (!ushort.TryParse(this.portTextBox.Text, out port)) {
+                MessageBox.Show("The port must be a number from 0 to 65535.", "Invalid port", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             _showStartWindow = false;
             var conn = Connection.CreateClient();
-            conn.Connect(this.hostTextBox.Text, int.Parse(this.portTextBox.Text));
+            conn.Connect(this.hostTextBox.Text, port);
             new ClientConnectingWindow(conn, this.playerControl.Player, this.hostTextBox.Text + ":" + this.portTextBox.Text).Show();
             if (TaskbarManager.IsPlatformSupported) {
                 TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.Indeterminate);

@@ -59,7 +59,6 @@ namespace _3DTicTacToe.UI
             // Register our chat-handling method.
             _connection.OnChatMessageReceived += ChatMessageReceived;
 
-            // Only the host constructor hooks Closing.
             Closing += NetLobbyWindow_Closing;
 
             SetHostInfo(_localPlayer);
@@ -99,6 +98,8 @@ namespace _3DTicTacToe.UI
 
             _connection.OnGameStarts += ConnectionOnGameStarts;
             _connection.OnChatMessageReceived += ChatMessageReceived;
+
+            Closing += NetLobbyWindow_Closing;
         }
 
         /// <summary>
@@ -153,11 +154,13 @@ namespace _3DTicTacToe.UI
         }
 
         /// <summary>
-        /// A close without starting a game counts as leaving the lobby: the connection is shut down
-        /// and the start menu comes back.
+        /// The closed lobby stops listening to the connection. A close without starting a game
+        /// counts as leaving the lobby: the connection is shut down and the start menu comes back.
         /// </summary>
         private void NetLobbyWindow_Closing(object sender, CancelEventArgs e)
         {
+            _connection.OnChatMessageReceived -= ChatMessageReceived;
+            _connection.OnGameStarts -= ConnectionOnGameStarts;
             if (_starting)
                 return;
 

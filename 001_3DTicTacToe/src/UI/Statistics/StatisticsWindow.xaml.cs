@@ -211,6 +211,7 @@ namespace _3DTicTacToe.UI.Statistics
 				return db.GetGames()
 					.Where(n => n.Player1 == pid || n.Player2 == pid)
 					.Select(g => new { g, Turns = db.GetTurnsForGame(g) })
+					.Where(d => d.Turns.Any())
 					.Select(d => new { d, FinalTurn = d.Turns.OrderByDescending(n => n.Index).First() })
 					.Average(d => (d.FinalTurn.Time - d.d.g.StartTime).TotalSeconds).Round().ToString() + " Seconds";
 			}
@@ -367,11 +368,18 @@ namespace _3DTicTacToe.UI.Statistics
 			});
 		}
 
+		/// <summary>
+		/// Set on the UI thread by each selection; only the latest selection's items are added.
+		/// </summary>
+		private object _specificStatsRequest;
+
 		private void LoadPlayerSpecificStatistics(string name)
 		{
 			// Clears the previous player's items on the UI thread before the new ones arrive.
-			// Otherwise a second selection would append to the first.
+			// Items of an earlier selection that arrive later are dropped, so a second selection
+			// never appends to the first.
 			specificStats.Children.Clear();
+			var request = _specificStatsRequest = new object();
 
 			Task.Factory.StartNew(() =>
 			{
@@ -403,7 +411,8 @@ namespace _3DTicTacToe.UI.Statistics
 			{
 				Action<StatisticsItem> onAddingStatItem = (item) =>
 				{
-					specificStats.Children.Add(item);
+					if (_specificStatsRequest == request)
+						specificStats.Children.Add(item);
 				};
 
 				foreach (var item in task.Result)
