@@ -61,14 +61,13 @@ namespace TicTacToe.Core
         }
 
         /// <summary>
-        /// A move is valid only if every coordinate is below 4 and the cell is not taken yet.
-        /// Negatives are not checked here.
+        /// A move is valid only if every coordinate is from 0 to 3 and the cell is not taken yet.
         /// </summary>
         public bool IsValidTurn(int x1, int x2, int x3)
         {
             var xValues = new[] {x1, x2, x3};
 
-            bool correctValues = xValues.All (n => n < 4);
+            bool correctValues = xValues.All (n => n >= 0 && n < 4);
             bool unplayedField = !mGameTurns.Select (n => new {n.X1, n.X2, n.X3})
                 .Any (n => x1 == n.X1 && x2 == n.X2 && x3 == n.X3);
 

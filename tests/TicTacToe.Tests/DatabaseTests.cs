@@ -7,6 +7,7 @@ using Xunit;
 
 namespace TicTacToe.Tests
 {
+    [Collection("statistics")]
     public class DatabaseTests
     {
         private static readonly string DatabaseFile =

@@ -327,6 +327,21 @@ namespace TicTacToe.Core.Statistics
             return playerId;
         }
         
+        private readonly object mReportLock = new object();
+        private Task mLastReport = Task.FromResult(0);
+
+        /// <summary>
+        /// Runs each report on the thread pool after the one before it, so reports are recorded
+        /// in the order they were made: a game before its turns, its turns before its winner.
+        /// </summary>
+        private void Report(Action report)
+        {
+            lock (mReportLock)
+            {
+                mLastReport = mLastReport.ContinueWith(previous => report());
+            }
+        }
+
         internal void ReportNewGame(TicTacToeGame game)
         {
             // The collection switch is checked on the calling thread. Once a task is queued it
@@ -336,7 +351,7 @@ namespace TicTacToe.Core.Statistics
                 return;
             }
 
-            Task.Factory.StartNew(() =>
+            Report(() =>
             {
                 lock (LockObj)
                 {
@@ -356,7 +371,7 @@ namespace TicTacToe.Core.Statistics
                 return;
             }
 
-            Task.Factory.StartNew(() =>
+            Report(() =>
             {
                 lock (LockObj)
                 {
@@ -377,7 +392,10 @@ namespace TicTacToe.Core.Statistics
                 return;
             }
 
-            Task.Factory.StartNew((() =>
+            // The time and the index are the turn's own, taken now rather than when the report runs.
+            var time = DateTime.Now;
+            var index = game.CountTurns;
+            Report((() =>
             {
                 lock (LockObj)
                 {
@@ -386,8 +404,8 @@ namespace TicTacToe.Core.Statistics
                     var gameId = mGames.OrderByDescending(n => n.StartTime).First();
                     var playerId = mPlayers.Single(n => n.Name == turn.Player.Name);
 
-                    var turnId = new TurnID(gameId, playerId, DateTime.Now,
-                        game.CountTurns, turn.ToArray());
+                    var turnId = new TurnID(gameId, playerId, time,
+                        index, turn.ToArray());
                     mTurns.Add(turnId);
                 }
             }));
