@@ -49,7 +49,12 @@ namespace TicTacToe.Tests
             var chat = new TaskCompletionSource<string>();
             var gameStarts = new TaskCompletionSource<bool>();
             var disconnected = new TaskCompletionSource<bool>();
-            host.OnChatMessageReceived += (s, e) => chat.TrySetResult(e.Message.Content.Value);
+            string lastChat = null;
+            host.OnChatMessageReceived += (s, e) =>
+            {
+                lastChat = e.Message.Content.Value;
+                chat.TrySetResult(lastChat);
+            };
             host.OnDisconnected += (s, e) => disconnected.TrySetResult(true);
             client.OnGameStarts += (s, e) => gameStarts.TrySetResult(true);
             try
@@ -63,8 +68,11 @@ namespace TicTacToe.Tests
                 host.SendMessage(new NetMessage("game-starting", new XElement("a")));
                 Assert.True(await Arrives(gameStarts.Task), "game-starting did not arrive");
 
+                // A message sent just before the shutdown, as the winning turn is, still goes out.
+                client.SendMessage(new NetMessage("chat", new XElement("message", "bye")));
                 client.Shutdown();
                 Assert.True(await Arrives(disconnected.Task), "the host saw no disconnect");
+                Assert.Equal("bye", lastChat);
             }
             finally
             {

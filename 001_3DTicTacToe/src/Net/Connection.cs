@@ -134,12 +134,15 @@ namespace _3DTicTacToe.Net
         private bool _shutdownDone;
         /// <summary>
         /// Guarded so the disconnect handler and an explicit call do not shut the peer down twice.
+        /// Messages already passed to SendMessage go out first.
         /// </summary>
         public void Shutdown()
         {
             if(_shutdownDone)
                 return;
 
+            // WaitAny, unlike Wait, doesn't throw when the last send failed.
+            Task.WaitAny(_lastSend);
             _peer.Shutdown("123");
             _shutdownDone = true;
         }
