@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -89,7 +90,7 @@ namespace TicTacToe.Tests
             var client = Connection.CreateClient();
             var first = new TaskCompletionSource<bool>();
             var all = new TaskCompletionSource<bool>();
-            var received = new System.Collections.Generic.List<string>();
+            var received = new List<string>();
             host.OnChatMessageReceived += (s, e) =>
             {
                 if (e.Message.Content.Value == "first")
