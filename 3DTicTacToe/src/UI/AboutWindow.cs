@@ -35,16 +35,16 @@ namespace _3DTicTacToe.UI {
         }
 
         /// <summary>
-        /// Button_Click_1 Method
+        /// closeButton_Click Method
         /// </summary>
-        private void Button_Click_1(object sender, RoutedEventArgs e) {
+        private void closeButton_Click(object sender, RoutedEventArgs e) {
             this.Close();
         }
 
         /// <summary>
-        /// Button_Click_2 Method
+        /// howToPlayButton_Click Method
         /// </summary>
-        private void Button_Click_2(object sender, RoutedEventArgs e) {
+        private void howToPlayButton_Click(object sender, RoutedEventArgs e) {
             this._expanderState = !this._expanderState;
 
             if (this._expanderState) {
@@ -103,10 +103,10 @@ namespace _3DTicTacToe.UI {
                     ((Hyperlink) (target)).Click += this.Hyperlink_Click;
                     break;
                 case 4:
-                    ((Button) (target)).Click += this.Button_Click_1;
+                    ((Button) (target)).Click += this.closeButton_Click;
                     break;
                 case 5:
-                    ((Button) (target)).Click += this.Button_Click_2;
+                    ((Button) (target)).Click += this.howToPlayButton_Click;
                     break;
                 case 6:
                     this.expGrid = ((Grid) (target));

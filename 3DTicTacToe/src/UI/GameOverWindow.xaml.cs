@@ -71,7 +71,7 @@ namespace _3DTicTacToe.UI
             DatabaseManager.Instance.SaveAsync();
         }
 
-        private void button1_Click(object sender, RoutedEventArgs e)
+        private void mainMenuButton_Click(object sender, RoutedEventArgs e)
         {
             _closed = true;
             var window = new StartWindow();

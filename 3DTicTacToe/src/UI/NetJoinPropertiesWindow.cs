@@ -25,7 +25,7 @@ namespace _3DTicTacToe.UI {
 
         internal TextBox portTextBox;
 
-        internal Button button1;
+        internal Button connectButton;
 
         private bool _contentLoaded;
 
@@ -35,20 +35,20 @@ namespace _3DTicTacToe.UI {
         }
 
         private void playerControl_PlayerPropsChanged(bool valid) {
-            this.button1.IsEnabled = valid;
+            this.connectButton.IsEnabled = valid;
         }
 
         /// <summary>
-        /// button2_Click Method
+        /// cancelButton_Click Method
         /// </summary>
-        private void button2_Click(object sender, RoutedEventArgs e) {
+        private void cancelButton_Click(object sender, RoutedEventArgs e) {
             this.Close();
         }
 
         /// <summary>
-        /// button1_Click Method
+        /// connectButton_Click Method
         /// </summary>
-        private void button1_Click(object sender, RoutedEventArgs e) {
+        private void connectButton_Click(object sender, RoutedEventArgs e) {
             ushort port;
             if (!ushort.TryParse(this.portTextBox.Text, out port)) {
                 MessageBox.Show("The port must be a number from 0 to 65535.", "Invalid port", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -104,11 +104,11 @@ namespace _3DTicTacToe.UI {
                     this.portTextBox = ((TextBox) (target));
                     break;
                 case 5:
-                    ((Button) (target)).Click += this.button2_Click;
+                    ((Button) (target)).Click += this.cancelButton_Click;
                     break;
                 case 6:
-                    this.button1 = ((Button) (target));
-                    this.button1.Click += this.button1_Click;
+                    this.connectButton = ((Button) (target));
+                    this.connectButton.Click += this.connectButton_Click;
                     break;
                 default:
                     this._contentLoaded = true;

@@ -179,8 +179,8 @@ namespace _3DTicTacToe.UI
         /// <param name="e">Message.</param>
         private void ChatMessageReceived(object sender, NetMessageEventArgs e)
         {
-            // The message body is the "message" element built by Button_Click, so its Value is the
-            // chat text.
+            // The message body is the "message" element built by sendButton_Click, so its Value is
+            // the chat text.
             var element = e.Message.Content;
 
             var message = element.Value;
@@ -215,7 +215,7 @@ namespace _3DTicTacToe.UI
         /// <summary>
         /// The text is shown locally at once and then sent; empty text is sent too.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void sendButton_Click(object sender, RoutedEventArgs e)
         {
             var message = chatMessageTextBox.Text;
             AddChatMessage(_localPlayer.Name, message);
@@ -249,8 +249,9 @@ namespace _3DTicTacToe.UI
             if (e.Key != Key.Return)
                 return;
 
-            // Enter sends the same way as the Send button; Button_Click never reads its arguments.
-            Button_Click(null, null);
+            // Enter sends the same way as the Send button; sendButton_Click never reads its
+            // arguments.
+            sendButton_Click(null, null);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace _3DTicTacToe.UI
             InitializeComponent();
         }
 
-        private void Border_MouseUp(object sender, RoutedEventArgs routedEventArgs)
+        private void aboutButton_Click(object sender, RoutedEventArgs routedEventArgs)
         {
             // The About window is modal and owned by this window.
             new AboutWindow {Owner = this}.ShowDialog();
@@ -29,7 +29,7 @@ namespace _3DTicTacToe.UI
             Close();
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void joinButton_Click(object sender, RoutedEventArgs e)
         {
             var window = new NetJoinPropertiesWindow();
             window.Show();
@@ -37,7 +37,7 @@ namespace _3DTicTacToe.UI
             Close();
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void hostButton_Click(object sender, RoutedEventArgs e)
         {
             var window = new NetHostPropertiesWindow();
             window.Show();

@@ -433,7 +433,7 @@ namespace _3DTicTacToe.UI.Statistics
 			dbSizeLabel.Content = (DatabaseManager.Instance.DatabaseSize / 1024.0).Round() + " KB";
 			// Setting IsChecked here raises Checked when the value is true, which writes the same
 			// value back to DatabaseManager.
-			checkBox1.IsChecked = DatabaseManager.EnableDataCollection;
+			dataCollectionCheckBox.IsChecked = DatabaseManager.EnableDataCollection;
 		}
 
 		private void nameComboBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -456,14 +456,14 @@ namespace _3DTicTacToe.UI.Statistics
 		/// Both handlers copy the box's current state, so either event leaves EnableDataCollection
 		/// equal to IsChecked.
 		/// </summary>
-		private void checkBox1_Unchecked(object sender, RoutedEventArgs e)
+		private void dataCollectionCheckBox_Unchecked(object sender, RoutedEventArgs e)
 		{
-			DatabaseManager.EnableDataCollection = checkBox1.IsChecked.Value;
+			DatabaseManager.EnableDataCollection = dataCollectionCheckBox.IsChecked.Value;
 		}
 
-		private void checkBox1_Checked(object sender, RoutedEventArgs e)
+		private void dataCollectionCheckBox_Checked(object sender, RoutedEventArgs e)
 		{
-			DatabaseManager.EnableDataCollection = checkBox1.IsChecked.Value;
+			DatabaseManager.EnableDataCollection = dataCollectionCheckBox.IsChecked.Value;
 		}
 	}
 }
