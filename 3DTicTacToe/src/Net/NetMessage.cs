@@ -5,7 +5,7 @@ using System.Xml.Linq;
 namespace _3DTicTacToe.Net
 {
     /// <summary>
-    /// Used to encapsulate data transmitted to and from the local user via <see cref="NetCommunicationManager"/>. 
+    /// Used to encapsulate data transmitted to and from the local user via <see cref="Connection"/>. 
     /// </summary>
     sealed class NetMessage
     {
@@ -24,7 +24,7 @@ namespace _3DTicTacToe.Net
         }
 
         /// <summary>
-        /// Instantiates a new NetMessage. Usually shouldn't be called outside of NetCommunicationManager.
+        /// Instantiates a new NetMessage. Usually shouldn't be called outside of Connection.
         /// </summary>
         /// <param name="header"></param>
         /// <param name="content"></param>

@@ -378,9 +378,9 @@ namespace TicTacToe.Core.Statistics
                     // The game with the latest start time is taken as the current one. The winner must
                     // already be registered by name, or Single throws.
                     var gameId = mGames.OrderByDescending(n => n.StartTime).First();
-                    var playerOneId = mPlayers.Single(n => n.Name == winner.Name);
+                    var winnerId = mPlayers.Single(n => n.Name == winner.Name);
 
-                    mWinners.Add(gameId, playerOneId);
+                    mWinners.Add(gameId, winnerId);
                 }
             });
         }

@@ -20,9 +20,9 @@ namespace TicTacToe.Core.Statistics
             get { return mName; }
         }
 
-        public static implicit operator Guid(PlayerID gid)
+        public static implicit operator Guid(PlayerID pid)
         {
-            return gid.Id;
+            return pid.Id;
         }
 
         /// <summary>

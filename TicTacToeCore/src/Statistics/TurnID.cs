@@ -59,9 +59,9 @@ namespace TicTacToe.Core.Statistics
             get { return mX3; }
         }
 
-        public static implicit operator Guid(TurnID gid)
+        public static implicit operator Guid(TurnID tid)
         {
-            return gid.Id;
+            return tid.Id;
         }
 
         /// <summary>
