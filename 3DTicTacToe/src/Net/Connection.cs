@@ -178,14 +178,12 @@ namespace _3DTicTacToe.Net
 
         public static Connection CreateServer(int port)
         {
-            var conn = new Connection(port);
-            return conn;
+            return new Connection(port);
         }
 
         public static Connection CreateClient()
         {
-            var conn = new Connection();
-            return conn;
+            return new Connection();
         }
     }
 }

@@ -57,10 +57,9 @@ namespace _3DTicTacToe.UI {
 
         public GameWindow(SavedGame game) {
             this.InitializeComponent();
-            var game1 = GameManager.LoadGame(game);
-            _game = game1;
+            _game = GameManager.LoadGame(game);
 
-            foreach (var turn in game1.Turns) {
+            foreach (var turn in _game.Turns) {
                 this.Game_OnTurn(this, new TurnEventArgs(turn));
             }
 

@@ -125,8 +125,7 @@ namespace _3DTicTacToe._3D
         /// </summary>
         private static Point GetTextureCoordinate(double t, double y)
         {
-            Matrix textureTransform;
-            textureTransform = new Matrix();
+            var textureTransform = new Matrix();
             textureTransform.Scale((1/(2*Math.PI)), -0.5);
             var point = new Point(t, y);
             point *= textureTransform;

@@ -77,8 +77,7 @@ namespace _3DTicTacToe._3D
         {
             // All cubes read CubeMesh from one dictionary, loaded once. The result is null if that
             // resource is not a MeshGeometry3D.
-            var geo = _Resources["CubeMesh"] as MeshGeometry3D;
-            return geo;
+            return _Resources["CubeMesh"] as MeshGeometry3D;
         }
 
         public Point3D Position

@@ -67,7 +67,7 @@ namespace TicTacToe.Core.Statistics
 
         private XDocument CreateDatabaseDocument()
         {
-            var doc = new XDocument(new XDeclaration("1.0", "utf-8", null), 
+            return new XDocument(new XDeclaration("1.0", "utf-8", null), 
                         new XElement("statistics",
                             new XElement("players",
                                 from player in mPlayers
@@ -107,8 +107,6 @@ namespace TicTacToe.Core.Statistics
                             )
                         )
                     );
-
-            return doc;
         }
 
         /// <summary>
